@@ -24,6 +24,8 @@ namespace SelveDex
         {
             if (disposing && (components != null))
             {
+                // под Mono значок убирается из трея только так, иначе программа не завершается
+                this.ИконкаВТрее.Visible = false;
                 components.Dispose();
             }
             base.Dispose(disposing);

@@ -35,6 +35,7 @@ namespace SelveDex
                 ((ToolStripMenuItem)this.МенюRSS.Items[2]).CheckState = CheckState.Unchecked;
 
             this.ИконкаВТрее.Visible = true;
+            CreateHandle();
             ЗапуститьЧтениеRSS();
 
             КаталогПрограммы = Path.GetDirectoryName(Application.ExecutablePath);
@@ -47,10 +48,14 @@ namespace SelveDex
         // процедура для получения данных
         private void ЧтениеRSS()
         {
-            this.ИконкаВТрее.Icon = global::SelveDex.Properties.Resources.Ico16Read;
+            // значок в трее меняет только поток окна: Mono рисует его там же
+            this.Invoke((MethodInvoker)delegate
+            {
+                this.ИконкаВТрее.Icon = global::SelveDex.Properties.Resources.Ico16Read;
             
-            ИдетЗаполнение = true;
-            this.ИконкаВТрее.Text = "Получение списка публикаций...";
+                ИдетЗаполнение = true;
+                this.ИконкаВТрее.Text = "Получение списка публикаций...";
+            });
             
             try
             {
@@ -58,19 +63,22 @@ namespace SelveDex
                 ДокументXML.XmlResolver = null;
                 ДокументXML.Load(RSSURL);
                 ИдетЗаполнение = false;
-                this.ИконкаВТрее.Text = "Eltera News .NET";
+                this.Invoke((MethodInvoker)delegate { this.ИконкаВТрее.Text = "Eltera News .NET"; });
             }
             catch
             {
-                this.ИконкаВТрее.BalloonTipText = "Не удалось получить список публикаций";
-                this.ИконкаВТрее.BalloonTipTitle = "Предупреждение";
-                this.ИконкаВТрее.BalloonTipIcon = ToolTipIcon.Info;
-                this.ИконкаВТрее.ShowBalloonTip(2000);
-                ИдетЗаполнение = false;
-                this.ИконкаВТрее.Text = "Ошибка получения списка публикаций!";
-                ДокументXML = null;
+                this.Invoke((MethodInvoker)delegate
+                {
+                    this.ИконкаВТрее.BalloonTipText = "Не удалось получить список публикаций";
+                    this.ИконкаВТрее.BalloonTipTitle = "Предупреждение";
+                    this.ИконкаВТрее.BalloonTipIcon = ToolTipIcon.Info;
+                    this.ИконкаВТрее.ShowBalloonTip(2000);
+                    ИдетЗаполнение = false;
+                    this.ИконкаВТрее.Text = "Ошибка получения списка публикаций!";
+                    ДокументXML = null;
+                });
             }
-            this.ИконкаВТрее.Icon = global::SelveDex.Properties.Resources.Ico16Stat;
+            this.Invoke((MethodInvoker)delegate { this.ИконкаВТрее.Icon = global::SelveDex.Properties.Resources.Ico16Stat; });
         }
 
         // процедура отображения
