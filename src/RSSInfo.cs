@@ -130,8 +130,10 @@ namespace SelveDex
                             }
                             else
                             {
+                                Счетчик = 0;
                                 ТекУзел = null;
                                 Отобразить(true);
+                                return;
                             }
                         }
 

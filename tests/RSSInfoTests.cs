@@ -165,6 +165,25 @@ namespace SelveDex
         }
 
         [Test]
+        public void КороткаяЛентаНачинаетсяСначала()
+        {
+            Запустить();
+            XmlDocument Лента = new XmlDocument();
+            Лента.LoadXml("<rss><channel><title>Лента</title><item><title>Первая</title></item><item><title>Вторая</title></item><item><title>Третья</title></item></channel></rss>");
+            ЗадатьПоле("ДокументXML", Лента);
+
+            ЩелчокПоЗначку();
+            Кнопка("КнопкаВперед", 2);
+            Assert.AreEqual("Третья (3 из 10)", Заголовок);
+
+            Кнопка("КнопкаВперед");
+            Assert.AreEqual("Первая (1 из 10)", Заголовок);
+
+            Кнопка("КнопкаВперед");
+            Assert.AreEqual("Вторая (2 из 10)", Заголовок);
+        }
+
+        [Test]
         public void СкрытиеОкна()
         {
             Запустить();
