@@ -31,6 +31,7 @@ namespace SelveDex
         public void Завершение()
         {
             WebRequest.DefaultWebProxy = WebRequest.GetSystemWebProxy();
+            Registry.CurrentUser.OpenSubKey(КлючАвтозапуска, true).DeleteValue("SelveDex", false);
             if (Форма != null && !Форма.IsDisposed)
                 Форма.Dispose();
             foreach (Form форма in Application.OpenForms.Cast<Form>().ToArray())
@@ -85,8 +86,7 @@ namespace SelveDex
 
         private void ЩелчокПоЗначку()
         {
-            typeof(RSSInfo).GetMethod("ИконкаВТрее_MouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Форма, new object[] { Значок, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+            Вызвать(Значок, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
         }
 
         private void Кнопка(string Имя, int Раз = 1)
