@@ -17,7 +17,7 @@ namespace SelveDex
         private int Счетчик = 0;
         
         // идет ли заполнение document
-        private bool ИдетЗаполнение = false;
+        private volatile bool ИдетЗаполнение = false;
 
         // url файла rss
         private String RSSURL = ("http://www.eltera.ru/public/rss");
@@ -67,6 +67,9 @@ namespace SelveDex
             }
             catch
             {
+                // программа уже закрыта, пока шло чтение
+                if (this.IsDisposed)
+                    return;
                 this.Invoke((MethodInvoker)delegate
                 {
                     this.ИконкаВТрее.BalloonTipText = "Не удалось получить список публикаций";
@@ -155,6 +158,9 @@ namespace SelveDex
                                 {
                                     if (node.Name == "item")
                                     {
+                                        // десятая публикация или последняя в короткой ленте
+                                        ТекУзел = node;
+                                        Счетчик = СчетчикУзлов + 1;
                                         if (СчетчикУзлов == 9)
                                         {
                                             ТекУзел = node;
@@ -224,6 +230,8 @@ namespace SelveDex
                         try
                         {
                             System.IO.StreamWriter file = new System.IO.StreamWriter(КаталогПрограммы + "\\RSS.html");
+                            // метка зоны Интернета: публикация с сайта открывается без прав локальных файлов
+                            file.WriteLine("<!-- saved from url=(0014)about:internet -->");
                             file.WriteLine("<html>");
                             file.WriteLine("<head>");
                             file.WriteLine("<meta http-equiv=\"content-type\" content=\"text/html; charset=utf-8\">");
@@ -255,6 +263,7 @@ namespace SelveDex
                         }
                         catch
                         {
+                            ПоказатьИнфомационноеСообщение("Не удалось отобразить публикацию. Возможно недостаточно прав!");
                         }
                     }
                 }
@@ -292,7 +301,7 @@ namespace SelveDex
         private void webBrowser1_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
             Uri url = e.Url;
-            if (url != null && url.IsAbsoluteUri && url.Scheme == Uri.UriSchemeHttp)
+            if (url != null && url.IsAbsoluteUri && (url.Scheme == Uri.UriSchemeHttp || url.Scheme == Uri.UriSchemeHttps))
             {
                 e.Cancel = true;
                 System.Diagnostics.Process.Start(url.AbsoluteUri);
@@ -302,13 +311,14 @@ namespace SelveDex
 
         private void выходToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            this.Hide();
             this.Close();
         }
 
-        // перехватчик закрытия окна
+        // перехватчик закрытия окна пользователем
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (this.Visible)
+            if (this.Visible && e.CloseReason == CloseReason.UserClosing)
             {
                 e.Cancel = true;
                 this.Hide();
@@ -444,6 +454,7 @@ namespace SelveDex
         
         private void ЗапуститьЧтениеRSS()
         {
+            ИдетЗаполнение = true;
             System.Threading.Thread ВыполняемыйПоток = new System.Threading.Thread(ЧтениеRSS);
             ВыполняемыйПоток.IsBackground = true;
             ВыполняемыйПоток.Start();

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -139,6 +140,7 @@ namespace SelveDex
             Assert.AreEqual(Screen.PrimaryScreen.Bounds.Width - Форма.Width, Форма.Left);
             Assert.AreEqual(Screen.PrimaryScreen.WorkingArea.Height - Форма.Height, Форма.Top);
             Assert.AreEqual("Вышла новая версия библиотеки (1 из 10)", Заголовок);
+            StringAssert.StartsWith("<!-- saved from url=(0014)about:internet -->", File.ReadAllText(ФайлHTML));
             string HTML = WebUtility.HtmlDecode(File.ReadAllText(ФайлHTML));
             StringAssert.Contains("<a href=\"http://www.example.org/news/1\"><b>Вышла новая версия библиотеки</b></a>", HTML);
             StringAssert.Contains("(Sat, 12 Dec 2026 10:00:00 +0300)", HTML);
@@ -181,6 +183,10 @@ namespace SelveDex
 
             Кнопка("КнопкаВперед");
             Assert.AreEqual("Вторая (2 из 10)", Заголовок);
+
+            // назад от первой - последняя
+            Кнопка("КнопкаНазад", 2);
+            Assert.AreEqual("Третья (3 из 10)", Заголовок);
         }
 
         [Test]
@@ -231,13 +237,16 @@ namespace SelveDex
         [Test]
         public void ПокаИдетПолучениеСписка()
         {
-            Запустить();
-            object Было = Поле("ДокументXML");
-            ЗадатьПоле("ИдетЗаполнение", true);
-
+            // щелчок по значку сразу после старта, пока лента еще читается
+            Форма = new RSSInfo();
             ЩелчокПоЗначку();
             Assert.AreEqual("Подождите, идет получение списка публикаций...", Значок.BalloonTipText);
             Assert.IsFalse(Форма.Visible);
+
+            Форма.Show();
+            ДождатьсяЧтения();
+            object Было = Поле("ДокументXML");
+            ЗадатьПоле("ИдетЗаполнение", true);
 
             Пункт(1).PerformClick();
             Assert.AreEqual("Подождите, уже выполняется получение списка публикаций...", Значок.BalloonTipText);
@@ -310,8 +319,28 @@ namespace SelveDex
         public void Выход()
         {
             Запустить();
+            ЩелчокПоЗначку();
+            // завершение работы Windows открытое окно не отменяет
+            FormClosingEventArgs Закрытие = new FormClosingEventArgs(CloseReason.WindowsShutDown, false);
+            Вызвать(Форма, "OnFormClosing", Закрытие);
+            Assert.IsFalse(Закрытие.Cancel);
+
+            // выход при открытом окне
             Пункт(4).PerformClick();
             Assert.IsTrue(Форма.IsDisposed);
+
+            // выход, пока идет чтение ленты: сервер принимает запрос и обрывает его уже после выхода
+            TcpListener Сервер = new TcpListener(IPAddress.Loopback, 0);
+            Сервер.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)Сервер.LocalEndpoint).Port);
+            Форма = new RSSInfo();
+            Форма.Show();
+            Ждать(() => Значок.Text == "Получение списка публикаций...", 5000);
+            Пункт(4).PerformClick();
+            Сервер.AcceptSocket().Close();
+            Сервер.Stop();
+            // поток чтения доходит до конца уже после выхода; ошибка в нем обрывает тесты (tests/run)
+            Thread.Sleep(1000);
         }
     }
 }
