@@ -52,8 +52,6 @@ namespace SelveDex
             this.Invoke((MethodInvoker)delegate
             {
                 this.ИконкаВТрее.Icon = global::SelveDex.Properties.Resources.Ico16Read;
-            
-                ИдетЗаполнение = true;
                 this.ИконкаВТрее.Text = "Получение списка публикаций...";
             });
             
@@ -163,7 +161,6 @@ namespace SelveDex
                                         Счетчик = СчетчикУзлов + 1;
                                         if (СчетчикУзлов == 9)
                                         {
-                                            ТекУзел = node;
                                             break;
                                         }
                                         else
