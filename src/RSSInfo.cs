@@ -436,15 +436,15 @@ namespace SelveDex
 
         private void автозагрузкаToolStripMenuItem_Click(object sender, EventArgs e)
         {
-             ToolStripMenuItem ИзведенныйПункт = (ToolStripMenuItem)sender;
-            if (ИзведенныйПункт.CheckState == CheckState.Checked)
+             ToolStripMenuItem НажатыйПункт = (ToolStripMenuItem)sender;
+            if (НажатыйПункт.CheckState == CheckState.Checked)
             {
-                ИзведенныйПункт.CheckState = CheckState.Unchecked;
+                НажатыйПункт.CheckState = CheckState.Unchecked;
                 УправлениеАвтозапуском(false);
             }
             else
             {
-                ИзведенныйПункт.CheckState = CheckState.Checked;
+                НажатыйПункт.CheckState = CheckState.Checked;
                 УправлениеАвтозапуском(true);
             }
         }
