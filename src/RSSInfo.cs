@@ -20,7 +20,7 @@ namespace SelveDex
         private volatile bool ИдетЗаполнение = false;
 
         // url файла rss
-        private String RSSURL = ("http://www.eltera.ru/public/rss");
+        private String RSSURL = "http://www.eltera.ru/public/rss";
         
         private String КаталогПрограммы;
 
@@ -28,11 +28,10 @@ namespace SelveDex
         {
             InitializeComponent();
 
-            bool res = ЗапускатьПриложениеССистемой();
-            if (res)
-                ((ToolStripMenuItem)this.МенюRSS.Items[2]).CheckState = CheckState.Checked;
+            if (ЗапускатьПриложениеССистемой())
+                this.автозагрузкаToolStripMenuItem.CheckState = CheckState.Checked;
             else
-                ((ToolStripMenuItem)this.МенюRSS.Items[2]).CheckState = CheckState.Unchecked;
+                this.автозагрузкаToolStripMenuItem.CheckState = CheckState.Unchecked;
 
             this.ИконкаВТрее.Visible = true;
             CreateHandle();
