@@ -204,7 +204,7 @@ namespace SelveDex
             // ТаймерОбновления
             // 
             this.ТаймерОбновления.Interval = 900000;
-            this.ТаймерОбновления.Tick += new System.EventHandler(this.timer1_Tick);
+            this.ТаймерОбновления.Tick += new System.EventHandler(this.ТаймерОбновления_Tick);
             // 
             // RSSInfo
             // 
@@ -217,7 +217,7 @@ namespace SelveDex
             this.ShowInTaskbar = false;
             this.Text = "Form1";
             this.Shown += new System.EventHandler(this.RSSInfo_Shown);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.RSSInfo_FormClosing);
             this.МенюRSS.ResumeLayout(false);
             this.Панель.ResumeLayout(false);
             this.Панель.PerformLayout();

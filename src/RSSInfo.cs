@@ -312,7 +312,7 @@ namespace SelveDex
         }
 
         // перехватчик закрытия окна пользователем
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void RSSInfo_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (this.Visible && e.CloseReason == CloseReason.UserClosing)
             {
@@ -456,7 +456,7 @@ namespace SelveDex
             ВыполняемыйПоток.Start();
         }
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void ТаймерОбновления_Tick(object sender, EventArgs e)
         {
             if(!ИдетЗаполнение)
             {
