@@ -499,22 +499,22 @@ namespace SelveDex
         private void ПрорисовкаПунктаМеню(object sender, PaintEventArgs e)
         {
             int НомерПункта;
-            Bitmap ИмяРисунка;
+            Bitmap Рисунок;
 
             НомерПункта = this.МенюRSS.Items.IndexOf((ToolStripItem)sender);
             
-            ИмяРисунка = global::SelveDex.Properties.Resources.Выход;
+            Рисунок = global::SelveDex.Properties.Resources.Выход;
 
             if (НомерПункта == 0)
-                ИмяРисунка = global::SelveDex.Properties.Resources.ОПрограмме;
+                Рисунок = global::SelveDex.Properties.Resources.ОПрограмме;
             else if (НомерПункта == 1)
-                ИмяРисунка = global::SelveDex.Properties.Resources.Обновить;
+                Рисунок = global::SelveDex.Properties.Resources.Обновить;
             else if (НомерПункта == 2)
-                ИмяРисунка = global::SelveDex.Properties.Resources.Автозагрузка;
+                Рисунок = global::SelveDex.Properties.Resources.Автозагрузка;
             else if (НомерПункта == 3)
-                ИмяРисунка = global::SelveDex.Properties.Resources.СписокПубликаций;
+                Рисунок = global::SelveDex.Properties.Resources.СписокПубликаций;
             
-            e.Graphics.DrawImage(ИмяРисунка, 26, 1);
+            e.Graphics.DrawImage(Рисунок, 26, 1);
         }
     }
 }
