@@ -101,10 +101,10 @@ namespace SelveDex
                     {
                         if (ТекУзел == null)
                         {
-                            XmlNode channel = ДокументXML.DocumentElement;
-                            foreach (XmlNode xnl in channel.ChildNodes)
+                            XmlNode rss = ДокументXML.DocumentElement;
+                            foreach (XmlNode channel in rss.ChildNodes)
                             {
-                                foreach (XmlNode node in xnl.ChildNodes)
+                                foreach (XmlNode node in channel.ChildNodes)
                                 {
                                     if (node.Name == "item")
                                     {
@@ -147,11 +147,11 @@ namespace SelveDex
                             if (Счетчик == 0)
                                 Счетчик = 10;
 
-                            XmlNode channel = ДокументXML.DocumentElement;
-                            foreach (XmlNode xnl in channel.ChildNodes)
+                            XmlNode rss = ДокументXML.DocumentElement;
+                            foreach (XmlNode channel in rss.ChildNodes)
                             {
                                 int СчетчикУзлов = 0;
-                                foreach (XmlNode node in xnl.ChildNodes)
+                                foreach (XmlNode node in channel.ChildNodes)
                                 {
                                     if (node.Name == "item")
                                     {
@@ -338,10 +338,10 @@ namespace SelveDex
                     String ТекстСообщения = "";
                     String ТекстПубликации = "";
                     int СчетчикПубликаций = 1;
-                    XmlNode channel = ДокументXML.DocumentElement;
-                    foreach (XmlNode xnl in channel.ChildNodes)
+                    XmlNode rss = ДокументXML.DocumentElement;
+                    foreach (XmlNode channel in rss.ChildNodes)
                     {
-                        foreach (XmlNode node in xnl.ChildNodes)
+                        foreach (XmlNode node in channel.ChildNodes)
                         {
                             if (node.Name == "item")
                             {
