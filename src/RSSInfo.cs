@@ -176,7 +176,6 @@ namespace SelveDex
                             {
                                 if (Счетчик <= 0)
                                 {
-                                    Счетчик = 10;
                                     ТекУзел = null;
                                     Отобразить(false);
                                     return;
